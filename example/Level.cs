@@ -39,7 +39,7 @@ public static class Level {
 
 		GameObject zombie = prefab( body( "Zombie", "Zombie", default(Vector3), true));
 		zombie.AddComponent<ZombieAI>().health = 30;
-		agent( zombie, 3);
+		agent( zombie, 3.5f);
 		zombie.AddComponent<InfectHumans>().zombiePrefab = zombie;
 
 		GameObject player = body( "Player", "Player", default(Vector3), true);
@@ -65,10 +65,10 @@ public static class Level {
 			ai.changeTargetMax = 3;
 			ai.newRoomOdds = 3;
 			ai.visionMask = 1 << wallLayer;
-			ai.visionDistance = 10;
+			ai.visionDistance = 8;
 			ai.visionYOffset = 0.5f;
 			ai.idleSpeed = 2;
-			ai.runSpeed = 4;
+			ai.runSpeed = 2.5f;
 			ai.alertPrefab = alert;
 			ai.alertOffset = new Vector3( 0, 2, 0);
 		}

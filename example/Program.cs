@@ -2,6 +2,7 @@
 // player's clicks and keys, and frames of the stand-in engine.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -58,6 +59,8 @@ public static class Program {
 		}
 	}
 
+	static string positions( string tag) => string.Join( " ", GameObject.FindGameObjectsWithTag( tag).Select( g => g.transform.position));
+
 	// what a screen would show
 	static void show( ) {
 		if( Object.FindObjectOfType<MenuController>() != null) {
@@ -69,6 +72,7 @@ public static class Program {
 			Console.WriteLine( hud.healthIndicator.text + " | " + hud.sprintIndicator.text + " | " + hud.humanCounter.text
 				+ " | player " + (player != null ? player.transform.position.ToString() : "gone")
 				+ " | camera " + Object.FindObjectOfType<CameraController>().transform.position);
+			Console.WriteLine( "  humans " + positions( "Human") + " | zombies " + positions( "Zombie"));
 		}
 		GameController game = Object.FindObjectOfType<GameController>();
 		if( game != null && game.gameOverPanel.activeSelf) {

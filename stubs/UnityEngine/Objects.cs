@@ -145,9 +145,9 @@ namespace UnityEngine {
 		internal void move( float deltaTime) {
 			if( !hasDestination) {
 				Vector3 next = transform.position + velocity * deltaTime;
-				if( Scene.walkable( next)) {
-					transform.position = next;
-				}
+				next.x = Mathf.Clamp( next.x, Scene.walkableMin.x, Scene.walkableMax.x);
+				next.z = Mathf.Clamp( next.z, Scene.walkableMin.z, Scene.walkableMax.z);
+				transform.position = next;
 				return;
 			}
 			Vector3 toGo = destination - transform.position;
