@@ -83,11 +83,11 @@ public class HumanAI : MonoBehaviour {
 				}
 			}
 		} else if( currentState == State.CallPolice) {	// went to phone or police station
-			// This branch runs on the first frame after the switch to CallPolice, without waiting
-			// to reach the phone or the station.
-			Debug.Log( "Police called.");
-			currentState = State.Idle;
-			FindObjectOfType<PoliceDispatcher>().reportZombie( zombieLastSeen);
+			if( isNearTarget()) {
+				Debug.Log( "Police called.");
+				currentState = State.Idle;
+				FindObjectOfType<PoliceDispatcher>().reportZombie( zombieLastSeen);
+			}
 		}
 
 		// This check runs after the state branches, so a zombie that is still in view overrides
@@ -195,9 +195,8 @@ public class HumanAI : MonoBehaviour {
 		// This is a unit direction pointing away from the zombie, not an angle.
 		Vector3 zombieAngle = Vector3.Normalize( transform.position - zombiePos);	// get the angle the zombie is at
 
-		// The destination is the direction times dist measured from the world origin, not from the
-		// human's position.
-		bool success = nav.SetDestination( zombieAngle * dist);
+		// The destination is dist along that direction from the human's position.
+		bool success = nav.SetDestination( transform.position + zombieAngle * dist);
 		if( success) {
 			return;
 		} else {
@@ -206,13 +205,13 @@ public class HumanAI : MonoBehaviour {
 			for( int i = 10; i <= 90; i += 10) {
 				Vector3 counterClockAngle = Quaternion.AngleAxis( i, Vector3.up) * zombieAngle;	// need to flip to the other direction from the zombie
 
-				success = nav.SetDestination( counterClockAngle * dist);
+				success = nav.SetDestination( transform.position + counterClockAngle * dist);
 				if( success) {
 					return;
 				}
 
 				Vector3 clockAngle = Quaternion.AngleAxis( -i, Vector3.up) * zombieAngle;
-				success = nav.SetDestination( clockAngle * dist);
+				success = nav.SetDestination( transform.position + clockAngle * dist);
 				if( success) {
 					return;
 				}
@@ -222,7 +221,7 @@ public class HumanAI : MonoBehaviour {
 		// Each failure shortens the distance by 2, for example 20, 18, and so on down to 2, before
 		// a last try at 5 whose result is not checked.
 		if( (dist - 2) <= 0) {	// find a smaller distance
-			nav.SetDestination( zombieAngle * 5);
+			nav.SetDestination( transform.position + zombieAngle * 5);
 		} else {
 			setRunTarget( zombiePos, dist - 2);
 		}

@@ -24,6 +24,9 @@ public class InfectHumans : MonoBehaviour {
 			GameObject newZombie = Instantiate( zombiePrefab);	// create a new zombie
 			newZombie.transform.position = col.transform.position;	// in the same position
 			newZombie.transform.rotation = col.transform.rotation;	// in the same direction
+			if( col.GetComponent<PoliceAI>() != null) {	// an infected officer releases its report
+				col.GetComponent<PoliceAI>().kill();
+			}
 			// The human is destroyed before it is counted; Destroy takes effect at the end of the
 			// frame.
 			Destroy( col.gameObject);	// destroy the human
