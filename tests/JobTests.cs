@@ -1,6 +1,7 @@
 // One test a job of ../shared/JOBS.md, then the rules they rest on: each plays the example's level on
 // the Unity stand-in, frame by frame.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -124,7 +125,7 @@ public class JobTests {
 		Object.Destroy( named( "Player"));
 		named( "Human 1").GetComponent<HumanAI>().newRoomOdds = 1;	// always another room
 		NavMeshAgent nav = named( "Human 1").GetComponent<NavMeshAgent>();
-		var rooms = new System.Collections.Generic.List<NavRoom>();
+		List<NavRoom> rooms = new List<NavRoom>();
 		for( int i = 0; i < 2500; i++) {
 			Scene.frame( Level.step);
 			if( rooms.Count == 0 || !rooms.Last().isInRoom( nav.destination)) {

@@ -11,11 +11,11 @@ namespace UnityEngine {
 		public static Vector3 operator *( Vector3 a, float f) => new Vector3( a.x * f, a.y * f, a.z * f);
 		public static Vector3 operator *( float f, Vector3 a) => a * f;
 
-		public float magnitude => (float)System.Math.Sqrt( x * x + y * y + z * z);
+		internal float magnitude => (float)System.Math.Sqrt( x * x + y * y + z * z);
 
 		public static float Distance( Vector3 a, Vector3 b) => (a - b).magnitude;
 
-		public static float Dot( Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
+		static float dot( Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 
 		public static Vector3 Normalize( Vector3 v) {
 			float length = v.magnitude;
@@ -30,7 +30,7 @@ namespace UnityEngine {
 			if( lengths < 1e-10f) {
 				return 0;
 			}
-			return (float)System.Math.Acos( Mathf.Clamp( Dot( a, b) / lengths, -1, 1)) * Mathf.Rad2Deg;
+			return (float)System.Math.Acos( Mathf.Clamp( dot( a, b) / lengths, -1, 1)) * Mathf.Rad2Deg;
 		}
 
 		public override string ToString( ) => "(" + x.ToString( "F1") + ", " + y.ToString( "F1") + ", " + z.ToString( "F1") + ")";
