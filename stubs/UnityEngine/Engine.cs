@@ -23,7 +23,7 @@ namespace UnityEngine {
 
 		internal static bool walkable( Vector3 p) => p.x >= walkableMin.x && p.x <= walkableMax.x && p.z >= walkableMin.z && p.z <= walkableMax.z;
 
-		static List<T> all<T>( ) where T : Component => Object.FindObjectsOfType<T>().Where( c => c.enabled).ToList();
+		internal static List<T> all<T>( ) where T : Component => Object.FindObjectsOfType<T>().Where( c => c.enabled).ToList();
 
 		/// <summary>One frame: Start where due, Update, nav agents, triggers, then the frame's destroys and level load.</summary>
 		public static void frame( float deltaTime) {
@@ -110,7 +110,7 @@ namespace UnityEngine {
 	public static class Physics {
 		/// <summary>True when the ray meets, within maxDistance, the box of an enabled collider on a layer in the mask.</summary>
 		public static bool Raycast( Vector3 origin, Vector3 direction, float maxDistance, LayerMask layerMask) =>
-			Object.FindObjectsOfType<Collider>().Any( c => c.enabled && (layerMask.value & 1 << c.gameObject.layer) != 0 && hits( origin, direction, maxDistance, c));
+			Scene.all<Collider>().Any( c => (layerMask.value & 1 << c.gameObject.layer) != 0 && hits( origin, direction, maxDistance, c));
 
 		// slab test of the ray against the collider's box
 		static bool hits( Vector3 origin, Vector3 direction, float maxDistance, Collider c) {
