@@ -175,12 +175,11 @@ public class HumanAI : MonoBehaviour {
 	}
 
 	bool isRoomSafe( NavRoom room, Vector3 zombiePos) {
-		// Vector3.Angle here measures the angle between position vectors taken from the world
-		// origin, not directions from the human.
-		float roomAngle = Vector3.Angle( transform.position, room.getCenter());
-		float zombieAngle = Vector3.Angle( transform.position, zombiePos);
-		// A room counts as safe when its angle differs from the zombie's by more than 20 degrees.
-		if( Mathf.Abs( zombieAngle - roomAngle) > 20) {
+		// Vector3.Angle here measures the angle between the directions from the human to the room
+		// and to the zombie.
+		float roomAngle = Vector3.Angle( room.getCenter() - transform.position, zombiePos - transform.position);
+		// A room counts as safe when its direction differs from the zombie's by more than 20 degrees.
+		if( roomAngle > 20) {
 			return true;
 		} else {
 			return false;

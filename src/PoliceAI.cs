@@ -44,6 +44,7 @@ public class PoliceAI : MonoBehaviour {
 			// Setting the destination to the current position stops the agent in place while
 			// shooting.
 			nav.SetDestination( transform.position);	// don't move towards last task; shoot instead
+			headingHome = false;	// the station point is lost, so pick it again once the zombie is gone
 			if( reloadTimer <= 0) {
 				// shoot
 				bullet.enabled = true;
@@ -71,7 +72,8 @@ public class PoliceAI : MonoBehaviour {
 			}
 		} else if( !headingHome) {
 			// headingHome makes sure the station point is set once and is not picked again every
-			// frame; the dispatcher clears the flag with the next task.
+			// frame; the dispatcher clears the flag with the next task, and a stop to shoot clears
+			// it too.
 			nav.SetDestination( getPoliceStation().getPointInRoom());	// head to police station to pick up next task
 			headingHome = true;
 		}
