@@ -41,9 +41,8 @@ public class PlayerController : MonoBehaviour {
 			sprint = Mathf.Clamp( sprint + (sprintRegenRate * Time.deltaTime), 0, maxSprint);
 		}
 
-		// The Vector2 is widened to a Vector3 with y set to 0, so the vertical speed is always
-		// zero.
-		Vector3 velocity = default(Vector2);
+		// y is left at 0, so the vertical speed is always zero.
+		Vector3 velocity = default(Vector3);
 		velocity.x = Input.GetAxis( "Horizontal") * speed;
 		velocity.z = Input.GetAxis( "Vertical") * speed;
 		// Setting the agent's velocity directly drives the player through the NavMeshAgent without

@@ -36,12 +36,6 @@ namespace UnityEngine {
 		public override string ToString( ) => "(" + x.ToString( "F1") + ", " + y.ToString( "F1") + ", " + z.ToString( "F1") + ")";
 	}
 
-	public struct Vector2 {
-		public float x, y;
-
-		public static implicit operator Vector3( Vector2 v) => new Vector3( v.x, v.y, 0);
-	}
-
 	public struct Quaternion {
 		public float x, y, z, w;
 		public static readonly Quaternion identity = new Quaternion { w = 1 };
