@@ -191,26 +191,25 @@ public class HumanAI : MonoBehaviour {
 	}
 
 	void setRunTarget( Vector3 zombiePos, float dist) {	// for recursion
-		// This is a unit direction pointing away from the zombie, not an angle.
-		Vector3 zombieAngle = Vector3.Normalize( transform.position - zombiePos);	// get the angle the zombie is at
+		Vector3 runDir = Vector3.Normalize( transform.position - zombiePos);	// get the direction away from the zombie
 
 		// The destination is dist along that direction from the human's position.
-		bool success = nav.SetDestination( transform.position + zombieAngle * dist);
+		bool success = nav.SetDestination( transform.position + runDir * dist);
 		if( success) {
 			return;
 		} else {
 			// Tries rotations of 10 to 90 degrees both ways, alternating sides, before giving up
 			// on this distance.
 			for( int i = 10; i <= 90; i += 10) {
-				Vector3 counterClockAngle = Quaternion.AngleAxis( i, Vector3.up) * zombieAngle;	// need to flip to the other direction from the zombie
+				Vector3 counterClockDir = Quaternion.AngleAxis( i, Vector3.up) * runDir;	// need to flip to the other direction from the zombie
 
-				success = nav.SetDestination( transform.position + counterClockAngle * dist);
+				success = nav.SetDestination( transform.position + counterClockDir * dist);
 				if( success) {
 					return;
 				}
 
-				Vector3 clockAngle = Quaternion.AngleAxis( -i, Vector3.up) * zombieAngle;
-				success = nav.SetDestination( transform.position + clockAngle * dist);
+				Vector3 clockDir = Quaternion.AngleAxis( -i, Vector3.up) * runDir;
+				success = nav.SetDestination( transform.position + clockDir * dist);
 				if( success) {
 					return;
 				}
@@ -220,7 +219,7 @@ public class HumanAI : MonoBehaviour {
 		// Each failure shortens the distance by 2, for example 20, 18, and so on down to 2, before
 		// a last try at 5 whose result is not checked.
 		if( (dist - 2) <= 0) {	// find a smaller distance
-			nav.SetDestination( transform.position + zombieAngle * 5);
+			nav.SetDestination( transform.position + runDir * 5);
 		} else {
 			setRunTarget( zombiePos, dist - 2);
 		}
