@@ -1,5 +1,5 @@
-// One test a job of ../shared/JOBS.md, then the rules they rest on: each plays the example's level on
-// the Unity stand-in, frame by frame.
+// One test for each thing the scripts do, then the rules they rest on: each plays the example's level
+// on the Unity stand-in, frame by frame.
 using System;
 using System.Collections.Generic;
 using System.Linq;
